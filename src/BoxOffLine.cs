@@ -123,7 +123,7 @@ public class BoxOffLine : Box
         GameData.Dynamic.Gold += (BigInteger)(rate * numGold);
         UIManager.Instance.FindPanle<UIFP>(UIPanelType.START_PAGE).bottom.RefreshBtnBuyCar();
         UIManager.Instance.FindPanle<UIFP>(UIPanelType.START_PAGE).RefreshUI();
-        Coins_Flower.Instance.PlayCoinAni(null);
+        Coins_Flower.Instance.PlayCoinAni();
     }
 
     private void Update()

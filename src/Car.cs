@@ -430,7 +430,7 @@ public class Car : MonoBehaviour
                 GameData.Dynamic.Gold += 60 * GameData.Dynamic.GetGoldReward1Sce();
                 BoxWinGetGold.numGold = (float)(60 * GameData.Dynamic.GetGoldReward1Sce());
                 UIManager.Instance.PushPanel(UIPanelType.WINGETGOLD_PAGE, true);
-                Coins_Flower.Instance.PlayCoinAni(null);
+                Coins_Flower.Instance.PlayCoinAni();
                 TimerManager.Instance.AddTimer("胜利界面", new Timer("胜利界面", 1.5f, () =>
                 {
                 }, () =>
@@ -589,7 +589,7 @@ public class Car : MonoBehaviour
     {
         // RandomHB is divided by 5 and rounded to 2 places, with 0.01 as the floor; for example,
         // 0.03 / 5 = 0.006, which is raised to 0.01.
-        hbNum = GameData.Dynamic.RandomHB() / 5.0f;
+        hbNum = (float)GameData.Dynamic.RandomHB() / 5.0f;
         hbNum = (float)System.Math.Round(hbNum, 2);
         if (hbNum < 0.01f)
         {

@@ -129,9 +129,9 @@ public class SignPage : BasePanel {
   public void RefreshUI() {
     // Seventh day pays 1.5-2.5 times the base packet, other days 0.5-1.5 times.
     if (index == 6) {
-      hbNum = UnityEngine.Random.Range(1.5f, 2.5f) * GameData.Dynamic.RandomHB();
+      hbNum = UnityEngine.Random.Range(1.5f, 2.5f) * (float)GameData.Dynamic.RandomHB();
     } else {
-      hbNum = UnityEngine.Random.Range(.5f, 1.5f) * GameData.Dynamic.RandomHB();
+      hbNum = UnityEngine.Random.Range(.5f, 1.5f) * (float)GameData.Dynamic.RandomHB();
     }
     // Rounded to cents and floored at 0.01, e.g. 0.004 becomes 0.01.
     hbNum = (float)Math.Round(hbNum, 2);

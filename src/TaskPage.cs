@@ -197,7 +197,7 @@ public class TaskPage : BasePanel {
     SingleMonoBehaviour<UIManager>.Instance.FindPanle<UIFP>(UIPanelType.START_PAGE).sideBar.RefreshRedPointer();
     SingleMonoBehaviour<UIManager>.Instance.FindPanle<UIFP>(UIPanelType.START_PAGE).bottom.RefreshBtnBuyCar();
 
-    Coins_Flower.Instance.PlayCoinAni(null);
+    Coins_Flower.Instance.PlayCoinAni();
   }
 
   public void FinishTaskHB(int idx) {
@@ -234,7 +234,7 @@ public class TaskPage : BasePanel {
 
   public void UpdateUI(string name) {
     // Unlike the other panels, this amount is not rounded before the floor is applied.
-    float hbNum = GameData.Dynamic.RandomHB();
+    float hbNum = (float)GameData.Dynamic.RandomHB();
     if (hbNum < 0.01) { hbNum = 0.01f; }
     //普通红包的Super屏蔽，Double显示，Cash屏蔽
     SingleMonoBehaviour<UIManager>.Instance.GetPanel(UIPanelType.GETMONEY_PAGE).GetComponent<GetMoneyPage>().superBagBtn.gameObject.SetActive(false);

@@ -228,7 +228,7 @@ public class UIFP : BasePanel
 
     public void SetGold()
     {
-        textGold.text = MathTool.ToFEString(GameData.Dynamic.Gold);
+        textGold.text = MathTool.ToFEString((float)GameData.Dynamic.Gold);
     }
 
     public void SetLevel()

@@ -78,7 +78,7 @@ public class UnlockCarPage : Box {
   }
 
   public void UpdateUI() {
-    hbNum = GameData.Dynamic.RandomHB();
+    hbNum = (float)GameData.Dynamic.RandomHB();
     hbNum = (float)Math.Round(hbNum, 2);
     // Rounded to cents and floored at 0.01 before being credited.
     if (hbNum < 0.01) { hbNum = 0.01f; }

@@ -52,7 +52,7 @@ public class UpgradePage : Box {
     SingleMonoBehaviour<UIManager>.Instance.PushPanel(UIPanelType.GETMONEY_PAGE);
   }
   public void UpdateUI() {
-    hbNum = GameData.Dynamic.RandomHB();
+    hbNum = (float)GameData.Dynamic.RandomHB();
     hbNum = (float)Math.Round(hbNum, 2);
     // Same rounding and 0.01 floor as the other packets, e.g. 0.004 becomes 0.01.
     if (hbNum < 0.01) { hbNum = 0.01f; }

@@ -1,0 +1,11 @@
+/// <summary>
+/// The share-bonus panels, one ShareBonusSystemPanel each.
+/// </summary>
+public enum ShareBonusPanelType
+{
+    Main,
+    Car,
+    Reward,
+    Merge,
+    GameTxt
+}

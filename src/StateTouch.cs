@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the race tap is held.
+/// </summary>
+public enum StateTouch
+{
+    NoTouch,
+    Touch
+}
