@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using WeChatWASM;
+using Xunit;
+using static GameData.Dynamic;
+
+public class FrameworkTests
+{
+    static CanvasGroup Group(UIPanelType type) => UIManager.Instance.GetPanel(type).GetComponent<CanvasGroup>();
+
+    [Fact]
+    public void Panel_stack_pauses_the_top_clears_on_request_and_goes_back()
+    {
+        Game.Start();
+        var ui = UIManager.Instance;
+        var settings = ui.GetPanel(UIPanelType.SETTING_PAGE);
+        Assert.Equal(0, Group(UIPanelType.SETTING_PAGE).alpha);
+
+        ui.PushPanel(UIPanelType.SETTING_PAGE);
+        Assert.Equal(2, ui.mPanelStack.Count);
+        Assert.Same(settings, ui.mPanelStack.Peek());
+        Assert.False(Group(UIPanelType.START_PAGE).interactable);
+        Assert.Equal(1, Group(UIPanelType.SETTING_PAGE).alpha);
+
+        ui.BackToLastPanel();
+        Assert.Single(ui.mPanelStack);
+        Assert.True(Group(UIPanelType.START_PAGE).interactable);
+        Assert.Equal(0, Group(UIPanelType.SETTING_PAGE).alpha);
+
+        ui.PushPanel(UIPanelType.SETTING_PAGE, true);
+        Assert.Equal(new BasePanel[] { settings }, ui.mPanelStack);
+        Assert.Equal(0, Group(UIPanelType.START_PAGE).alpha);
+    }
+
+    [Fact]
+    public void Interstitials_play_from_their_start_level_then_every_period()
+    {
+        var host = Game.Start();
+        host.Wait(4);
+        // "level_up" is "2,3": from level 2, one play in three requests.
+        var keys = InitKeyMgr.Instance;
+        Assert.All(Enumerable.Range(0, 4), _ => Assert.False(keys.IsCouldPlayInit("level_up", 1)));
+        int guard = 0;
+        while (!keys.IsCouldPlayInit("level_up", 2)) Assert.True(++guard < 3);
+        Level = 2;
+        var played = new List<bool>();
+        for (int i = 0; i < 6; i++) AdControl.Instance.ShowIntAd("level_up", () => played.Add(true), () => played.Add(false));
+        Assert.Equal(new[] { false, false, true, false, false, true }, played);
+    }
+
+    [Fact]
+    public void Timers_tick_while_time_is_left_and_complete_once()
+    {
+        var host = Game.Start();
+        int ticks = 0, done = 0;
+        TimerManager.Instance.AddTimer("test", new Timer(0.5f, () => ticks++, () => done++));
+        host.Wait(1);
+        Assert.Equal(1, done);
+        Assert.InRange(ticks, 25, 35);
+        TimerManager.Instance.AddTimer("test", new Timer(9, null, null));
+        host.Wait(1);
+        Assert.Equal(2, done);
+    }
+
+    [Fact]
+    public void A_withdraw_is_refused_by_the_payout_and_paid_when_a_test_lets_it()
+    {
+        GameHost OpenCash()
+        {
+            var host = Game.Start(Game.Saved((STR_RED_MPNEY, false), (STR_HB, 1f)));
+            host.Click("Canvas/SignPage(Clone)/Back");
+            host.Click("Canvas/FP(Clone)/BG/Assets/Cash");
+            host.Wait(0.1f);
+            Assert.StartsWith("clicked", host.Click("Canvas/CashPage(Clone)/Withdraw/Login"));
+            return host;
+        }
+        Assert.Contains("提现失败", OpenCash().Show());
+        Assert.Equal(1f, HB);
+        Assert.False(GameWithdrawHistory.Instance.IsContainsHistory(0.3f));
+        try
+        {
+            WX.PayoutPays = true;
+            OpenCash();
+        }
+        finally { WX.PayoutPays = false; }
+        Assert.Equal(0.7f, HB, 3);
+        Assert.True(GameWithdrawHistory.Instance.IsContainsHistory(0.3f));
+        Assert.True(GameObject.Find("Canvas/CashPage(Clone)/one/Done").activeSelf);
+    }
+}
