@@ -54,7 +54,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type == typeof(GameObject)) return go;
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) return c;
+                    if (type.IsInstanceOfType(c)) return c;
             }
             return null;
         }
