@@ -28,8 +28,8 @@ public class BoxStore : Box
             Transform tfBtn = tfContent.GetChild(i).GetChild(2);
             Transform tfADBtn = tfContent.GetChild(i).GetChild(3);
 
-            Button btn = tfBtn.GetComponentInChildren<Button>();
-            Button ADbtn = tfADBtn.GetComponentInChildren<Button>();
+            Button btn = tfBtn.GetComponentInChildren<Button>(true);
+            Button ADbtn = tfADBtn.GetComponentInChildren<Button>(true);
 
 
             // Row i sells car level i + 1. Each listener gets its own i and b through the
@@ -86,7 +86,7 @@ public class BoxStore : Box
             Transform tfADBtn = tfContent.GetChild(i).GetChild(3);
             Transform tfLock = tfContent.GetChild(i).GetChild(4);
 
-            TMP_Text t2 = tfBtn.GetComponentInChildren<TextMeshProUGUI>();
+            TMP_Text t2 = tfBtn.GetComponentInChildren<TextMeshProUGUI>(true);
             // The price text is refreshed on every row, even when the button is hidden, because
             // the price grows with numsCarBuy.
             t2.text = MathTool.ToFEString((float)GetPrice(i + 1));

@@ -154,7 +154,8 @@ public class UIFP : BasePanel
         RefreshUI();
         ShowGuideBtnBuyCar();
         // The coroutine loops only while hbyTime > 0, so on entry it resumes a running cooldown or
-        // ends at once.
+        // ends at once; the one left running from an earlier entry stops first.
+        StopAllCoroutines();
         StartCoroutine(HBRainTime());
         if (GameAwake.Instance.KeyAd)
         {
