@@ -36,9 +36,6 @@ public class GameManager : MonoBehaviour
     {
         keyHasRevive = false;
         tfRevive = null;
-        // The scene colour index wraps with modulo, so a sceneColor past the end of colors reuses
-        // entries; colors must not be empty.
-        CameraManager.Instance.SetCameraColor(GameData.Static.tabLevelScene.data[GameData.Dynamic.Level].sceneColor % colors.Count);
         // Destroy is deferred to the end of the frame, so childCount stays fixed during this loop
         // and every old child is removed.
         for (int i = 0; i < transform.GetChild(0).childCount; i++)
@@ -59,13 +56,15 @@ public class GameManager : MonoBehaviour
             GameData.Dynamic.UM.levelStart = _roadNum;
             GameData.Dynamic.UM.SaveLevelStart();
         }
-        // Once the level runs past the table, a random earlier layout is reused, e.g. level 30
-        // with 20 rows picks from 0..29, so the range can still exceed the table when Level is far
-        // beyond it.
+        // Once the level runs past the table, a random row of the table is reused (layout, colour
+        // and style).
         if (_roadNum >= GameData.Static.tabLevelScene.data.Count)
         {
-            _roadNum = UnityEngine.Random.Range(0, GameData.Dynamic.Level);
+            _roadNum = UnityEngine.Random.Range(0, GameData.Static.tabLevelScene.data.Count);
         }
+        // The scene colour index wraps with modulo, so a sceneColor past the end of colors reuses
+        // entries; colors must not be empty.
+        CameraManager.Instance.SetCameraColor(GameData.Static.tabLevelScene.data[_roadNum].sceneColor % colors.Count);
         List<int> _roadIds = GameData.Static.tabLevelScene.data[_roadNum].blocks; //场景块索引组
         Vector3 _roadPosition = Vector3.zero;                                     //当前场景块生成位置
         int _roadDirection = 0;                                                   //场景块朝向，上一个场景块
@@ -103,9 +102,7 @@ public class GameManager : MonoBehaviour
             {
                 for (int j = item.materials.Length - 1; j >= 0; j--)
                 {
-                    // Material colours come from the style of GameData.Dynamic.Level, not of
-                    // _roadNum, so a reused random layout keeps the current level's style.
-                    item.materials[j].CopyPropertiesFromMaterial(mats[GameData.Static.tabLevelScene.data[GameData.Dynamic.Level].style]);
+                    item.materials[j].CopyPropertiesFromMaterial(mats[GameData.Static.tabLevelScene.data[_roadNum].style]);
                 }
             }
 
