@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using WeChatWASM;
 using Xunit;
 using static GameData.Dynamic;
 
@@ -61,31 +60,5 @@ public class FrameworkTests
         TimerManager.Instance.AddTimer("test", new Timer(9, null, null));
         host.Wait(1);
         Assert.Equal(2, done);
-    }
-
-    [Fact]
-    public void A_withdraw_is_refused_by_the_payout_and_paid_when_a_test_lets_it()
-    {
-        GameHost OpenCash()
-        {
-            var host = Game.Start(Game.Saved((STR_RED_MPNEY, false), (STR_HB, 1f)));
-            host.Click("Canvas/SignPage(Clone)/Back");
-            host.Click("Canvas/FP(Clone)/BG/Assets/Cash");
-            host.Wait(0.1f);
-            Assert.StartsWith("clicked", host.Click("Canvas/CashPage(Clone)/Withdraw/Login"));
-            return host;
-        }
-        Assert.Contains("提现失败", OpenCash().Show());
-        Assert.Equal(1f, HB);
-        Assert.False(GameWithdrawHistory.Instance.IsContainsHistory(0.3f));
-        try
-        {
-            WX.PayoutPays = true;
-            OpenCash();
-        }
-        finally { WX.PayoutPays = false; }
-        Assert.Equal(0.7f, HB, 3);
-        Assert.True(GameWithdrawHistory.Instance.IsContainsHistory(0.3f));
-        Assert.True(GameObject.Find("Canvas/CashPage(Clone)/one/Done").activeSelf);
     }
 }

@@ -26,6 +26,10 @@ public static class Game
             type.GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ControlsBase<AdControl>.Depose();
         ControlsBase<WeChatContral>.Depose();
+        ClickMoenyData.ChangingMoneyData.Value = 0;
+        ClickMoenyData.WithdrawComplete.Value = 0;
+        ClickMoenyData.AutoChangingIndex.Value = 1;
+        ClickMoenyData.ChangeObj_Condition = null;
         UnityEngine.Time.timeScale = 1;
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using BayatGames.SaveGamePro;
 using Headless;
 using UnityEngine;
@@ -15,20 +14,9 @@ public class RaceTests
     const string Fall = "move GameManager/Cars/Car(Clone) -50 -61 0";
 
     /// <summary>A save past the new-player packet, at this level, signed in today.</summary>
-    static string SaveAt(int level)
-    {
-        var dir = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
-        Application.persistentDataPath = dir;
-        SaveGame.Save(D.STR_RED_MPNEY, false);
-        SaveGame.Save(D.STR_NEW_PLAYER, -1);
-        SaveGame.Save(D.STR_LEVEL, level);
-        SaveGame.Save(D.STR_GOLD, "1000");
-        SaveGame.Save(D.STR_HB, 12.5f);
-        SaveGame.Save(D.STR_LV_CAR, 2);
-        SaveGame.Save(D.STR_CELL, new List<int> { 2, 1, 0, 0, -1, -1, -1, -1, -1, -1, -1, -1 });
-        SaveGame.Save(D.STR_TIME_LAST_SIGN, DateTime.Now);
-        return dir;
-    }
+    static string SaveAt(int level) => Game.Saved((D.STR_RED_MPNEY, false), (D.STR_NEW_PLAYER, -1), (D.STR_LEVEL, level),
+        (D.STR_GOLD, "1000"), (D.STR_HB, 12.5f), (D.STR_LV_CAR, 2),
+        (D.STR_CELL, new List<int> { 2, 1, 0, 0, -1, -1, -1, -1, -1, -1, -1, -1 }), (D.STR_TIME_LAST_SIGN, DateTime.Now));
 
     static BasePanel Top => UIManager.Instance.mPanelStack.Peek();
     static Car RaceCar => GameManager.Instance.car;
@@ -225,57 +213,50 @@ public class RaceTests
     public void J22_guided_level_one_then_buy_and_merge_guides_unlock_every_cell()
     {
         var host = Game.Start();
-        try
-        {
-            Assert.True(Game.Lobby.goImgHandBtnStart.activeSelf);
-            host.Click(FP + "BtnStart");
-            Assert.Equal(BoxGuide.Type.First, Assert.IsType<BoxGuide>(Top).type);
-            host.Wait(1.5f);
-            host.Click("Canvas/BoxGuide(Clone)/Frame/btnStart");
-            host.Wait(5);
-            Assert.Equal(0, Time.timeScale);
-            Assert.True(Panel<GamePage>(UIPanelType.GAME_PAGE).goGuideTip2R.activeSelf);
-            float x = RaceCar.transform.position.x;
-            host.Wait(1);
-            Assert.Equal(x, RaceCar.transform.position.x);
+        Assert.True(Game.Lobby.goImgHandBtnStart.activeSelf);
+        host.Click(FP + "BtnStart");
+        Assert.Equal(BoxGuide.Type.First, Assert.IsType<BoxGuide>(Top).type);
+        host.Wait(1.5f);
+        host.Click("Canvas/BoxGuide(Clone)/Frame/btnStart");
+        host.Wait(5);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Panel<GamePage>(UIPanelType.GAME_PAGE).goGuideTip2R.activeSelf);
+        float x = RaceCar.transform.position.x;
+        host.Wait(1);
+        Assert.Equal(x, RaceCar.transform.position.x);
 
-            int taps = 0;
-            while (GameManager.Instance.GetLevelNum() < 0.85f)
+        int taps = 0;
+        while (GameManager.Instance.GetLevelNum() < 0.85f)
+        {
+            if (Time.timeScale == 0)
             {
-                if (Time.timeScale == 0)
-                {
-                    host.Execute(RaceCar.stateGuide == StateTouch.Touch ? "press" : "release");
-                    Assert.Equal(1, Time.timeScale);
-                    taps++;
-                }
-                host.Wait(0.1f);
+                host.Execute(RaceCar.stateGuide == StateTouch.Touch ? "press" : "release");
+                Assert.Equal(1, Time.timeScale);
+                taps++;
             }
-            Assert.Equal(5, taps);
-            host.Execute("trigger " + End);
-            host.Wait(3.5f);
-            Assert.IsType<OpenHBPage>(Top);
-            Assert.Equal(TypeHB.NewPlayer, OpenHBPage.type);
-            host.Click("Canvas/OpenHBPage(Clone)/ADBtn");
-            Assert.Equal("新人红包", Panel<GetMoneyPage>(UIPanelType.GETMONEY_PAGE).textType.text);
-            Assert.Equal(66.66f, D.HB, 3);
-            host.Click("Canvas/GetMoneyPage(Clone)/exitBtn");
-            Assert.False(SaveGame.Load(D.STR_RED_MPNEY, true));
-            Assert.Equal(2, D.Level);
-            Assert.Equal(2, D.keyNewPlayer);
-            Assert.True(Game.Lobby.goImgHandBtnBuyCar.activeSelf);
+            host.Wait(0.1f);
+        }
+        Assert.Equal(5, taps);
+        host.Execute("trigger " + End);
+        host.Wait(3.5f);
+        Assert.IsType<OpenHBPage>(Top);
+        Assert.Equal(TypeHB.NewPlayer, OpenHBPage.type);
+        host.Click("Canvas/OpenHBPage(Clone)/ADBtn");
+        Assert.Equal("新人红包", Panel<GetMoneyPage>(UIPanelType.GETMONEY_PAGE).textType.text);
+        Assert.Equal(66.66f, D.HB, 3);
+        host.Click("Canvas/GetMoneyPage(Clone)/exitBtn");
+        Assert.False(SaveGame.Load(D.STR_RED_MPNEY, true));
+        Assert.Equal(2, D.Level);
+        Assert.Equal(2, D.keyNewPlayer);
+        Assert.True(Game.Lobby.goImgHandBtnBuyCar.activeSelf);
 
-            host.Click(FP + "BtnBuyCar");
-            Assert.Equal(3, D.keyNewPlayer);
-            Assert.True(Game.Lobby.goImgHandBlendCar.activeSelf);
-            host.Execute("drag " + FP + "ParkingLot/Cell1 " + FP + "ParkingLot/Cell0");
-            host.Wait(1);
-            Assert.Equal(-1, SaveGame.Load(D.STR_NEW_PLAYER, 1));
-            Assert.DoesNotContain(-1, D.cells);
-            Assert.True(Game.Lobby.sideBar.btnShow.gameObject.activeSelf);
-        }
-        finally
-        {
-            Time.timeScale = 1;
-        }
+        host.Click(FP + "BtnBuyCar");
+        Assert.Equal(3, D.keyNewPlayer);
+        Assert.True(Game.Lobby.goImgHandBlendCar.activeSelf);
+        host.Execute("drag " + FP + "ParkingLot/Cell1 " + FP + "ParkingLot/Cell0");
+        host.Wait(1);
+        Assert.Equal(-1, SaveGame.Load(D.STR_NEW_PLAYER, 1));
+        Assert.DoesNotContain(-1, D.cells);
+        Assert.True(Game.Lobby.sideBar.btnShow.gameObject.activeSelf);
     }
 }
