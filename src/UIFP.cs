@@ -253,9 +253,9 @@ public class UIFP : BasePanel
         for (int i = 0; i < GameData.Dynamic.cells.Count; i++)
         {
             // Cell values are used as 1-based rows of tabSynthetize. Values of 0 or below, 100 or
-            // above, or not below the table's row count are skipped.
+            // above, or above the table's row count are skipped.
             if (GameData.Dynamic.cells[i] > 0 && GameData.Dynamic.cells[i] < 100
-                && GameData.Static.tabSynthetize.data.Count > GameData.Dynamic.cells[i])
+                && GameData.Static.tabSynthetize.data.Count >= GameData.Dynamic.cells[i])
             {
                 var gold = MathTool.ToFEfloat(GameData.Static.tabSynthetize.data[GameData.Dynamic.cells[i] - 1].output_gold);
                 // gold_interval is in milliseconds; dividing by 1000f gives seconds.

@@ -52,6 +52,11 @@ public class BootTests
         before = Gold;
         doubled.Wait(10);
         Assert.InRange((int)(Gold - before), 180, 220);
+
+        Game.Start(Game.Saved((STR_RED_MPNEY, false), (STR_CELL, new List<int> { 50, 0, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 })));
+        var top = GameData.Static.tabSynthetize.data[49];
+        var perSecond = MathTool.ToFEfloat(top.output_gold) / (top.gold_interval / 1000f);
+        Assert.Equal(MathTool.ToFEString(perSecond) + "/秒", Game.Lobby.textGoldAddSpeed.text);
     }
 
     [Fact]
