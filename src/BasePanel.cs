@@ -54,6 +54,8 @@ public class BasePanel : MonoBehaviour
         group.alpha = show ? 1 : 0;
         group.interactable = show;
         group.blocksRaycasts = show;
+        // A hidden panel is inactive too, as its scripts expect (e.g. BoxDoubleReward.AfterShow).
+        gameObject.SetActive(show);
     }
 
     private CanvasGroup GetCanvasGroup()

@@ -95,8 +95,10 @@ public class UIManager : SingleMonoBehaviour<UIManager>
         }
         mPanelStack.Pop().OnExit();
 
+        // Backing out of the last panel (one pushed with clearFirst) lands on the lobby.
         if (mPanelStack.Count <= 0)
         {
+            PushPanel(UIPanelType.START_PAGE);
             return;
         }
         mPanelStack.Peek().OnResume();
