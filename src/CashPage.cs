@@ -124,14 +124,14 @@ public class CashPage : BasePanel
                 // typeQuit is reset so that a later Back, without a new assignment, takes the
                 // default branch.
                 typeQuit = UIPanelType.START_PAGE;
-                SingleMonoBehaviour<UIManager>.Instance.PushPanel(typeQuit);
+                SingleMonoBehaviour<UIManager>.Instance.PushPanel(typeQuit, true);
                 break;
             case UIPanelType.LOSE_PAGE:
                 // Pending timers from the lost round are removed before returning to the start
                 // page.
                 SingleMonoBehaviour<TimerManager>.Instance.ReMoveAllTimer();
                 typeQuit = UIPanelType.START_PAGE;
-                SingleMonoBehaviour<UIManager>.Instance.PushPanel(typeQuit);
+                SingleMonoBehaviour<UIManager>.Instance.PushPanel(typeQuit, true);
 
                 break;
             default:
