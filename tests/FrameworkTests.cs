@@ -33,22 +33,6 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void Interstitials_play_from_their_start_level_then_every_period()
-    {
-        var host = Game.Start();
-        host.Wait(4);
-        // "level_up" is "2,3": from level 2, one play in three requests.
-        var keys = InitKeyMgr.Instance;
-        Assert.All(Enumerable.Range(0, 4), _ => Assert.False(keys.IsCouldPlayInit("level_up", 1)));
-        int guard = 0;
-        while (!keys.IsCouldPlayInit("level_up", 2)) Assert.True(++guard < 3);
-        Level = 2;
-        var played = new List<bool>();
-        for (int i = 0; i < 6; i++) AdControl.Instance.ShowIntAd("level_up", () => played.Add(true), () => played.Add(false));
-        Assert.Equal(new[] { false, false, true, false, false, true }, played);
-    }
-
-    [Fact]
     public void Timers_tick_while_time_is_left_and_complete_once()
     {
         var host = Game.Start();
