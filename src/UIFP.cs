@@ -154,8 +154,7 @@ public class UIFP : BasePanel
         RefreshUI();
         ShowGuideBtnBuyCar();
         // The coroutine loops only while hbyTime > 0, so on entry it resumes a running cooldown or
-        // ends at once; the one left running from an earlier entry stops first.
-        StopAllCoroutines();
+        // ends at once.
         StartCoroutine(HBRainTime());
         if (GameAwake.Instance.KeyAd)
         {
