@@ -23,7 +23,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal object target;
-        internal float duration, elapsed, delay;
+        internal float duration, elapsed;
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
@@ -48,13 +48,10 @@ namespace DG.Tweening
             killed = true;
         }
 
-        public bool IsActive() => !killed;
-
         internal void Tick(float dt)
         {
             if (killed) return;
             if (target is Object o && o == null) { killed = true; return; }
-            if (delay > 0) { delay -= dt; if (delay > 0) return; dt = -delay; delay = 0; }
             if (!started) { started = true; startup?.Invoke(); }
             elapsed += dt;
             bool stepDone = elapsed >= duration;
@@ -118,13 +115,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            int n = active.Count;
-            foreach (var t in active.ToArray()) t.Kill(complete);
-            return n;
-        }
-
         // A tween that moves a value of type T from where it is at the first update to end.
         internal static Tweener Value<T>(object target, float duration, Func<T> get, Action<T> set, Func<T, T> end, Func<T, T, float, T> lerp)
         {
@@ -139,8 +129,6 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }

@@ -34,10 +34,6 @@ namespace BayatGames.SaveGamePro
             return JsonSerializer.Deserialize<T>(File.ReadAllText(file), options);
         }
 
-        public static bool Exists(string identifier) => File.Exists(FileOf(identifier));
-
-        public static void Delete(string identifier) => File.Delete(FileOf(identifier));
-
         public static void Clear()
         {
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -20,7 +19,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Sprite overrideSprite;
         public float fillAmount = 1;
-        public bool preserveAspect;
         public void SetNativeSize() { }
     }
 
@@ -49,10 +47,5 @@ namespace UnityEngine.UI
         public RectTransform content;
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition;
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-        }
     }
 }

@@ -129,15 +129,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (var t = tr; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy)
-                    foreach (var c in t.m_GameObject.components) if (c is T x && !c.destroyed) l.Add(x);
-            return l.ToArray();
-        }
-
         // An active scene object by name, or by path ("a/b") from a root.
         public static GameObject Find(string name)
         {
@@ -173,7 +164,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -196,11 +186,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

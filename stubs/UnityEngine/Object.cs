@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly int id = ++nextId;
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public int GetInstanceID() => id;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -35,7 +34,6 @@ namespace UnityEngine
             if (obj is null) return;
             Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);

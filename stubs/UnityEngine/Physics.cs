@@ -17,16 +17,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public Vector3 centerOfMass;
         public RigidbodyConstraints constraints;
-        public float mass = 1;
-        public bool isKinematic;
-        public bool useGravity = true;
 
         internal void Move(float dt)
         {
-            if (isKinematic) return;
             var p = transform.position;
             if ((constraints & RigidbodyConstraints.FreezePositionX) == 0) p.x += velocity.x * dt;
             if ((constraints & RigidbodyConstraints.FreezePositionY) == 0) p.y += velocity.y * dt;
@@ -35,39 +30,20 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Behaviour
-    {
-        public bool isTrigger;
-    }
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-    }
+    public class Collider : Behaviour { }
+    public class BoxCollider : Collider { }
     public class WheelCollider : Collider
     {
         public float motorTorque;
-        public float brakeTorque;
-        public float steerAngle;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-    }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
+    public class Collider2D : Behaviour { }
+    public class CircleCollider2D : Collider2D { }
+    public class BoxCollider2D : Collider2D { }
 
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics

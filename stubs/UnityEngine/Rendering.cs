@@ -50,11 +50,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => unscaledDt;
         public static float time => (float)timeD;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
 
         internal static void BeginFrame(float realDt)
         {
@@ -42,28 +41,17 @@ namespace UnityEngine
         UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
-    }
+    public struct Touch { }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static bool mouseHeld, mouseDown, mouseUp;
-        public static Vector3 mousePosition;
         public static Touch[] touches { get; internal set; } = new Touch[0];
-        public static int touchCount => touches.Length;
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key) || key == KeyCode.Mouse0 && mouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 
         internal static void Press(KeyCode key) => down.Add(key);
         internal static void Mouse(bool pressed)
@@ -133,13 +121,7 @@ namespace UnityEngine
         }
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? v.GetInt32() : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) ? v.GetSingle() : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v.GetString() : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 

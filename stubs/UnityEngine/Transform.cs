@@ -21,7 +21,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -38,8 +37,6 @@ namespace UnityEngine
             set => m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
         }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
@@ -104,7 +101,6 @@ namespace UnityEngine
             s.Insert(System.Math.Clamp(index, 0, s.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
