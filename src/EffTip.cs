@@ -17,8 +17,7 @@ public class EffTip : MonoBehaviour
     public TextMeshProUGUI text;
 
     /// <summary>
-    /// Only places the text. No tween or timer is started here, so the caller is responsible for
-    /// calling Hide.
+    /// Places the text, moves it up by offsetY over secMoveMax and then hides it.
     /// </summary>
     public void Show(string tip, Vector3 pos, Transform parent)
     {
@@ -26,6 +25,7 @@ public class EffTip : MonoBehaviour
         transform.SetParent(parent);
         transform.localPosition = pos;
         transform.localScale = Vector3.one;
+        transform.DOLocalMoveY(pos.y + offsetY, secMoveMax).SetUpdate(true).OnComplete(Hide);
     }
     
     public void Hide()

@@ -164,9 +164,8 @@ public class UIFPBottom : MonoBehaviour
         if (carUsable.Count > 0)
         {
             lvNextCar = carUsable[0] + 1;
-            // The starting best is the value at lvNextCar, which is index carUsable[0]+1. The loop
-            // itself compares values at index lv.
-            float goldMax = GetCostPerformance(lvNextCar);
+            // The starting best is the value at index carUsable[0], the car lvNextCar names.
+            float goldMax = GetCostPerformance(carUsable[0]);
             foreach(int lv in carUsable)
             {
                 float gold = GetCostPerformance(lv);
