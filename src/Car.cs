@@ -391,8 +391,8 @@ public class Car : MonoBehaviour
             UIManager.Instance.FindPanle<GamePage>(UIPanelType.GAME_PAGE).Set2RTip(false);
             UIManager.Instance.FindPanle<GamePage>(UIPanelType.GAME_PAGE).Set2LTip(false);
             CameraManager.Instance.isWin = true;
-            // This is true only when the finish's world y angle equals exactly -180.
-            CameraManager.Instance.isLeft = other.transform.eulerAngles.y == -180;
+            // True when the finish faces y 180 (placed at -180, read back within 0..360).
+            CameraManager.Instance.isLeft = Mathf.Approximately(other.transform.eulerAngles.y, 180);
             transform.DOLocalRotate(other.transform.eulerAngles, 0.3f);
             TimerManager.Instance.AddTimer("胜利", new Timer(0.3f, () =>
             {
@@ -473,6 +473,8 @@ public class Car : MonoBehaviour
         // guide.
         if (level >= 1 && level <= 5)
         {
+            VoiceManager.Instance.StopAsSoundCar1();
+            VoiceManager.Instance.StopAsSoundCar2();
             Destroy(this.gameObject);
             UIManager.Instance.PushPanel(UIPanelType.GUIDE_PAGE);
             UIManager.Instance.FindPanle<BoxGuide>(UIPanelType.GUIDE_PAGE).type = BoxGuide.Type.Again;

@@ -168,14 +168,13 @@ public class GameManager : MonoBehaviour
         if (_roadDirection == 1)
         {
             goWordD.transform.localEulerAngles = new Vector3(0, -180, 0);
-            // The end offset uses the last piece's width; the z-direction branch scales it by
-            // _ratio, while the other branch scales neither the width nor the 10.
+            // The end offset uses the last piece's width, scaled by _ratio in both branches.
             _roadPosition += new Vector3((_tabRoadInfo.width / 2 + 10) * _ratio, 0, 0);
         }
         else
         {
             goWordD.transform.localEulerAngles = new Vector3(0, 90, 0);
-            _roadPosition += new Vector3(0, 0, -_tabRoadInfo.width / 2 + 10);
+            _roadPosition += new Vector3(0, 0, (-_tabRoadInfo.width / 2 + 10) * _ratio);
         }
         goWordD.transform.position = _roadPosition;
         var _scale = goWordD.transform.localScale;
@@ -258,7 +257,7 @@ public class GameManager : MonoBehaviour
             if (null == car.tfWheelsR[i]) break;
             gosWheelPrints.Add(Instantiate(Resources.Load<GameObject>("effect_c/Prefabs/effect_chalun"), transform.GetChild(0)));
         }
-        for (int i = 0; i < car.tfWheelsR.Count; i++)
+        for (int i = 0; i < gosWheelPrints.Count; i++)
         {
             if (null == gosWheelPrints[i]) break;
             gosWheelPrints[i].transform.position = new Vector3(
@@ -372,9 +371,9 @@ public class GameManager : MonoBehaviour
         if (null == tfCar) return;
         if (!car.keyOnFloor) return;
         if (gosWheelPrints.Count == 0) return;
-        for (int i = 0; i < car.tfWheelsR.Count; i++)
+        for (int i = 0; i < gosWheelPrints.Count; i++)
         {
-            // This indexes gosWheelPrints by wheel count, so both lists must be the same length.
+            // Only the wheels that got a mark are followed; a missing wheel ended the marks.
             if (null == gosWheelPrints[i]) break;
             gosWheelPrints[i].transform.position =
                 new Vector3(

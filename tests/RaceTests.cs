@@ -51,6 +51,7 @@ public class RaceTests
 
         var gold = D.Gold;
         host.Execute("trigger " + End);
+        Assert.True(CameraManager.Instance.isLeft); // level 3 ends on a z piece: the finish faces 180
         host.Wait(2);
         Assert.IsType<BoxWinGetGold>(Top);
         Assert.Equal(MathTool.ToFEString((float)reward), Panel<BoxWinGetGold>(UIPanelType.WINGETGOLD_PAGE).textGold.text);
