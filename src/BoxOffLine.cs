@@ -93,23 +93,24 @@ public class BoxOffLine : Box
 
     public void Get2Reward()
     {
-        if (GameAwake.Instance.KeyAd)
-        {
-            AdControl.Instance.ShowRwAd("lxsy_video", Get2RewardOK);
-        }
-        else
-        {
-            Get2RewardOK();
-        }
-    }
-
-    public void Get2RewardOK()
-    {
         GetReward(1);
         Hide();
     }
 
+    // The larger payout is the one that goes through the ad.
     public void Get3Reward()
+    {
+        if (GameAwake.Instance.KeyAd)
+        {
+            AdControl.Instance.ShowRwAd("lxsy_video", Get3RewardOK);
+        }
+        else
+        {
+            Get3RewardOK();
+        }
+    }
+
+    public void Get3RewardOK()
     {
         GetReward(2);
         Hide();

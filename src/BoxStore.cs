@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using DG.Tweening;
 using TMPro;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// 商店

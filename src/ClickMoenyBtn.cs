@@ -72,7 +72,7 @@ public class ClickMoenyBtn : MonoBehaviour
                 }
             }
 
-        });
+        }).AddTo(this);
 
         CheckIsAutochange();
 
@@ -84,7 +84,7 @@ public class ClickMoenyBtn : MonoBehaviour
                 mButton.onClick.Invoke();
             }
 
-        });
+        }).AddTo(this);
         ClickMoenyData.WithdrawComplete.Subscribe(value =>
         {
             if (value == Money)
@@ -97,7 +97,7 @@ public class ClickMoenyBtn : MonoBehaviour
                 ClickMoenyData.AutoChangingIndex.Value = DefaultAutoClickIndex + 1;
 
             }
-        });
+        }).AddTo(this);
 
     }
 

@@ -112,10 +112,9 @@ public class Coins_Flower
 					item.transform.DOMove(CoinsTargetPoint.position, 0.5f * Time.timeScale * PlayAniSpeed).OnComplete(()=> 
 					{
 						item.HideCanvasGroup();
-						// This runs for every coin, not only the last one, so the callback fires
-						// once per coin (10 times). mLastIndex is only there to rule out pools of
-						// size 1 or less.
-						if (mLastIndex > 0 && callback != null)
+						// Only the last coin calls back, once it lands. mLastIndex is only there to
+						// rule out pools of size 1 or less.
+						if (mLastIndex > 0 && item == CoinsList[mLastIndex] && callback != null)
 						{
 							callback(true);
 						}
@@ -148,15 +147,14 @@ public class Coins_Flower
 				item.transform.localPosition = starPoint + new Vector3(UnityEngine.Random.Range(-50f, 50f), UnityEngine.Random.Range(-50f, 50f));
 				Observable.Timer(TimeSpan.FromSeconds(1.5 * Time.timeScale * PlayAniSpeed)).Subscribe(_1 =>
 				{
-					// This overload calls back when each coin starts flying rather than when it
-					// lands, again once per coin.
-					if (mLastIndex > 0 && callback != null)
-					{
-						callback();
-					}
 					item.transform.DOMove(CoinsTargetPoint.position, 0.5f * Time.timeScale * PlayAniSpeed).OnComplete(()=>
 					{
 						item.HideCanvasGroup();
+						// As above, only the last coin calls back, once it lands.
+						if (mLastIndex > 0 && item == CoinsList[mLastIndex] && callback != null)
+						{
+							callback();
+						}
 					});
 				});
 			});

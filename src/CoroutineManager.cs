@@ -85,7 +85,7 @@ public class CoroutineManager : MonoBehaviour
         while (eff.secShow > 0)
         {
             yield return new WaitForSecondsRealtime(Time.deltaTime);
-            eff.secShow -= Time.deltaTime;
+            eff.secShow -= Time.unscaledDeltaTime;
         }
         eff.Hide();
     }

@@ -104,16 +104,13 @@ public static class GameData
             public static int levelRevive;
             public static int indexSignUM;
 
-            /// <summary>
-            /// levelStart is never loaded here, so it starts at 0 each session even though
-            /// SaveLevelStart writes it.
-            /// </summary>
             public static void InitUM()
             {
                 keyFristEnterGameLoading = SaveGame.Load(STR_UM_FRIST_ENTER_GAME_LOADING, true);
                 keyTaskUI = SaveGame.Load(STR_UM_TASK_UI, true);
                 keySignUI = SaveGame.Load(STR_UM_SIGN_INU, true);
 
+                levelStart = SaveGame.Load(STR_UM_LEVEL_START, 0);
                 levelWin = SaveGame.Load(STR_UM_LEVEL_WIN, 0);
                 levelFail = SaveGame.Load(STR_UM_LEVEL_FAIL, 0);
                 levelRevive = SaveGame.Load(STR_UM_REVIVE, 0);
@@ -344,6 +341,7 @@ public static class GameData
             Gold += 8888;
             if (cells[0] != 0) return;
             cells[0] = 1;
+            SaveCells();
         }
 
         /// <summary>
@@ -416,6 +414,8 @@ public static class GameData
             for (int i = 0; i < Static.tabAchievement.data.Count; i++)
                 defautKeys.Add(false);
             keysAchievement = SaveGame.Load(STR_ACHIEVEMENT, defautKeys);
+            // A list saved before the table gained rows gets the new ones unclaimed.
+            while (keysAchievement.Count < defautKeys.Count) keysAchievement.Add(false);
         }
 
         /// <summary>

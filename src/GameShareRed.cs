@@ -96,11 +96,11 @@ public class GameShareRed : IGameShareRed
 
             bool isnotAddDay = true;
 
-            // True when the date moved forward: a later year, a later month (in any year), or a
+            // True when the date moved forward: a later year, a later month in the same year, or a
             // later day in the same or a later month and year. For example 3 Jan to 4 Jan is a new
             // day, and a clock set back is not.
             if (nweTime.Year > oldTime.Year || 
-                nweTime.Month > oldTime.Month || 
+                nweTime.Year == oldTime.Year && nweTime.Month > oldTime.Month || 
                 nweTime.Year >= oldTime.Year && nweTime.Month >= oldTime.Month  && nweTime.Day > oldTime.Day)
             {
                 isnotAddDay = false;

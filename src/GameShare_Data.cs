@@ -446,13 +446,14 @@ public class GameShare_Data : IGameShare_data  //碎片数据管理，红包出�
         mDic_IsShowShareBonus = SaveGame.Load<Dictionary<int, bool>>(mDic_IsShowShareBonus_KEY);
         if (mDic_IsShowShareBonus == null)
         {
-            // A fresh record has keys 1 to Count, all false. A saved record is used as it stands.
             mDic_IsShowShareBonus = new Dictionary<int, bool>(GameData.Static.tabShareBonusSystem.data.Count);
-            for (int i = 0; i < GameData.Static.tabShareBonusSystem.data.Count; i++)
-            {
-                int exLevel = i + 1;
-                mDic_IsShowShareBonus.Add(exLevel, false);
-            }
+        }
+        // Keys 1 to Count: a fresh record gets them all false, a record saved before the table
+        // grew gets the new levels false.
+        for (int i = 0; i < GameData.Static.tabShareBonusSystem.data.Count; i++)
+        {
+            int exLevel = i + 1;
+            mDic_IsShowShareBonus.TryAdd(exLevel, false);
         }
     }
 

@@ -50,6 +50,11 @@ public class GameShare_Part : MonoBehaviour
 
     private IDisposable mInfoSubscription;
 
+    private void OnDestroy()
+    {
+        if (mInfoSubscription != null) mInfoSubscription.Dispose();
+    }
+
     void Start()
     {
         IsShowRewardText(false);

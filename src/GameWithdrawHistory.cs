@@ -57,7 +57,7 @@ public class GameWithdrawHistory
 
     public bool IsContainsHistory(float money)
     {
-        int temp_money = (int)(money * 100);
+        int temp_money = (int)Math.Round(money * 100);
         return IsContainsHistory(temp_money);
     }
 

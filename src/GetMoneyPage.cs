@@ -90,10 +90,11 @@ public class GetMoneyPage : BasePanel
     }
     private void GetSuperMoney()
     {
-        // Shows and credits four times the amount on top of the share credited earlier.
+        // Shows four times the amount, and credits three more shares, because the first share was
+        // added when the envelope opened.
         textMoney.text = "+" + (hbNum * 4).ToString("f2") + "<size=44>元</size>";
-        WeChatContral.Instance.PushCoins((int)(hbNum * 4 * 10000), GameData.Dynamic.LVCar, (bool callback) => { });
-        GameData.Dynamic.HB += hbNum * 4;
+        WeChatContral.Instance.PushCoins((int)(hbNum * 3 * 10000), GameData.Dynamic.LVCar, (bool callback) => { });
+        GameData.Dynamic.HB += hbNum * 3;
 
         textBalance.text = "余额：" + GameData.Dynamic.HB.ToString("f2") + "元";
         UIManager.Instance.TFNarrow(superBagBtn.transform);

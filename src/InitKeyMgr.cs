@@ -75,6 +75,8 @@ public class InitKeyMgr
     {
         bool couldPlay = false;
         var info = mDic_InitSwithInfo.TryGet(initKey);
+        // A placement whose settings have not arrived does not play.
+        if (info == null) return false;
         Debug.LogError(initKey + ":" + info.Requests);
         // Below the start level the counter is left unchanged.
         if (info.LV > playingLv)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Numerics;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -28,19 +29,20 @@ public static class MathTool
     public static float ToFEfloat(string s)
     {
         // "1.5E+12" splits case-insensitively on "E+" into a mantissa and an exponent and returns
-        // mantissa × 10^exponent. Strings without "E+" go straight to float.Parse.
+        // mantissa × 10^exponent. Strings without "E+" go straight to float.Parse. Table numbers
+        // use a point whatever the device's locale.
         if (s.Contains("E+"))
         {
             var strings = Regex.Split(s, "E\\+", RegexOptions.IgnoreCase);
-            var basedata = float.Parse(strings[0]);
-            var powdata = float.Parse(strings[1]);
+            var basedata = float.Parse(strings[0], CultureInfo.InvariantCulture);
+            var powdata = float.Parse(strings[1], CultureInfo.InvariantCulture);
             var powBase = Mathf.Pow(10, powdata);
             var total = basedata * powBase;
             var bigValue = (float)(BigInteger)total;
             return total;
         }
 
-        return float.Parse(s);
+        return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -251,9 +253,6 @@ public static class MathTool
             return weight;
         }
 
-        // Sorts the caller's list in place, and the returned indices refer to the sorted order.
-        weight.Sort();
-
         var totalWeight = 0;
         foreach (var w in weight)
         {
@@ -264,12 +263,12 @@ public static class MathTool
 
         for (var j = 0; j < count; j++)
         {
-            // The draw is inclusive of totalWeight and matched with <=. With weights {1,3}, draws
-            // 0–1 give index 0 and draws 2–4 give index 1. Picks repeat freely.
-            var randomWeight = Random.Range(0, totalWeight + 1);
+            // The returned indices follow the caller's order. With weights {1,3}, draw 0 gives
+            // index 0 and draws 1–3 give index 1; a zero weight is never picked. Picks repeat freely.
+            var randomWeight = Random.Range(0, totalWeight);
             for (var i = 0; i < weight.Count; i++)
             {
-                if (randomWeight <= weight[i])
+                if (randomWeight < weight[i])
                 {
                     ret.Add(i);
                     break;

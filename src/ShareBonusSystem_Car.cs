@@ -24,12 +24,11 @@ public class ShareBonusSystem_Car : MonoBehaviour
 
     private void UpdateInfo() 
     {
-        // The subscription is never disposed, so it outlives this object while the static property
-        // keeps firing.
+        // The subscription ends with this object.
         GameShareRedInfoSender.PlayerShareBonus.Subscribe(value => 
         {
             Info.text = string.Format("当前已经拥有分红超跑 x{0} 辆", value);
-        });
+        }).AddTo(this);
     }
 
     void SkipFenhongPanel() 

@@ -94,7 +94,7 @@ public class ShareBonusSystem_Lottery : MonoBehaviour
         {
             SetChangingState(value);
 
-        });
+        }).AddTo(this);
     }
 
     public virtual void SetChangingState(Transform mtrans) 

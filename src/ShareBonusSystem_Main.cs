@@ -49,32 +49,32 @@ public class ShareBonusSystem_Main : MonoBehaviour
         GameShareRedInfoSender.YesterdayAllEarn.Subscribe((value) =>
         {
             AllYesterdayEarn.text = string.Format("{0}元", value);
-        });
+        }).AddTo(this);
 
         GameShareRedInfoSender.HistoryAllEarn.Subscribe((value) =>
         {
             AllHisotryEarn.text = string.Format("{0}元", value);
-        });
+        }).AddTo(this);
 
         GameShareRedInfoSender.TodayAllEarn.Subscribe((Value) =>
         {
             TodayAllEarn.text = string.Format("{0}元", Value);
-        });
+        }).AddTo(this);
 
         GameShareRedInfoSender.TodayCreatParts.Subscribe((value) =>
         {
             TodayCreat.text = value.ToString();
-        });
+        }).AddTo(this);
 
         GameShareRedInfoSender.AllShareParts.Subscribe((value) =>
         {
             AllShareBonues.text = value.ToString();
-        });
+        }).AddTo(this);
 
         GameShareRedInfoSender.PlayerShareBonus.Subscribe((value) =>
         {
             PlayerInfo.text = value.ToString();
-        });
+        }).AddTo(this);
 
         RefreshPanel();
 

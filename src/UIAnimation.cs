@@ -12,8 +12,8 @@ public class UIAnimation : MonoBehaviour
     {
         if (isZoom)
         {
-            // Endless linear yoyo that grows by 0.1 and back over time seconds.
-            transform.DOBlendableScaleBy(Vector3.one * 0.1f, time).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
+            // Endless linear yoyo that grows by zoom and back over time seconds.
+            transform.DOBlendableScaleBy(Vector3.one * zoom, time).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         }
         else
         {

@@ -57,8 +57,8 @@ public class UIAreaSell: MonoBehaviour
     {
         Color colorImgSellOri = imgSell.color;
         float alpha = colorImgSellOri.a;
-        // Only fades out from full alpha (1). A half-finished highlight is therefore not lowered.
-        if (alpha != 1) return;
+        // Fades out from any lit alpha, so a half-finished highlight is lowered too.
+        if (alpha == alphaImgSellOri) return;
         DOTween.To(() => alpha, x => alpha = x, alphaImgSellOri, secImgSellChangeMax)
             .OnUpdate(() => { imgSell.color = new Color(colorImgSellOri.r, colorImgSellOri.g, colorImgSellOri.b, alpha); });
     }

@@ -132,7 +132,8 @@ public class UICarParking : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     #region IDragHandler
     public void OnDrag(PointerEventData eventData) {
         if (!keyCanDrag) { return; }
-        if (Input.touches.Length > 1) { return; }
+        // A drag that never began (two fingers at its start) moves nothing.
+        if (!keyDraging || Input.touches.Length > 1) { return; }
         SetDraggedPosition(eventData);
     }
     #endregion

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,9 +61,9 @@ public class UIChooseCar : BasePanel
         int lv = chooseCarStage.index + 1;
         lvText.text = "Lv." + lv;
         nameText.text = GameData.Static.tabSynthetize.data[lv - 1].uiName;
-        // desccontrol is parsed with float.Parse, so the table value has to be a plain number
+        // desccontrol is parsed as a plain number with a point, whatever the device's locale
         // (0.15 shows as 15%); anything else throws.
-        carControlText.text = "操控+" + (float.Parse(GameData.Static.tabSynthetize.data[lv - 1].desccontrol) * 100) + "%";
+        carControlText.text = "操控+" + (float.Parse(GameData.Static.tabSynthetize.data[lv - 1].desccontrol, CultureInfo.InvariantCulture) * 100) + "%";
         bool locked = GameData.Dynamic.LVCar < lv;
         carLockTip.gameObject.SetActive(locked);
         btnSelect.interactable = !locked;

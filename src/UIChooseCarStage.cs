@@ -62,9 +62,8 @@ public class UIChooseCarStage : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         float prev = tPos - delta;
         float tgt = Mathf.Abs(scrollRect.horizontalNormalizedPosition - prev) < Mathf.Abs(tPos - scrollRect.horizontalNormalizedPosition) ? prev : tPos;
         tgtPos = Mathf.Clamp01(tgt);
-        // The index is derived from a fixed 0.02 step (51 cars), not from delta, so it only
-        // matches the snap points when num is 51.
-        index = Mathf.FloorToInt(tgtPos / 0.02f);
+        // The index is the nearest snap point, counted in steps of delta.
+        index = Mathf.RoundToInt(tgtPos / delta);
         RefreshUI();
     }
 

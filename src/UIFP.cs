@@ -496,7 +496,7 @@ public class UIFP : BasePanel
             else
             {
                 hbRainBtn.interactable = false;
-                textHBRainCountdown.text = "0" + hbyTime / 60 + ":" + (hbyTime % 60);
+                textHBRainCountdown.text = (hbyTime / 60).ToString("00") + ":" + (hbyTime % 60).ToString("00");
             }
         }
     }

@@ -1,6 +1,7 @@
 using LitJson;
 using System.Collections.Generic;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -317,9 +318,9 @@ public class UIFPBottom : MonoBehaviour
 
     public void BuyGoldOK()
     {
-        // The reward is five times the price of the car two levels below the highest owned. This
-        // needs LVCar of at least 3 for a valid index.
-        float gold = GetCarPrice(GameData.Dynamic.LVCar - 2)*5;
+        // The reward is five times the price of the car two levels below the highest owned, or of
+        // the level-1 car while the highest is below 3.
+        float gold = GetCarPrice(Mathf.Max(1, GameData.Dynamic.LVCar - 2))*5;
         GameData.Dynamic.Gold += (BigInteger)gold;
     }
 

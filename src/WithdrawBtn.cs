@@ -33,8 +33,8 @@ public class WithdrawBtn : MonoBehaviour
         UIExtension.GetButton(Withdraw_btn).onClick.AddListener(Withdraw);
         WeChatContral.Instance.mWexinIsLogin.Subscribe(value =>
         {
-            Login_Withdraw_btn.gameObject.SetActive(!value);
-            Withdraw_btn.gameObject.SetActive(value);
+            Login_Withdraw_btn.gameObject.SetActive(!value && mChangeMoney <= GameData.Dynamic.HB);
+            Withdraw_btn.gameObject.SetActive(value && mChangeMoney <= GameData.Dynamic.HB);
         }).AddTo(this);
     }
 
@@ -68,7 +68,8 @@ public class WithdrawBtn : MonoBehaviour
         NoWithdrdaw.gameObject.SetActive(IsNoWithdraw);
 
       
-        if (ClickMoenyData.ChangeObj_Condition != null)
+        // A met condition enables withdrawing only an amount the balance covers.
+        if (!IsNoWithdraw && ClickMoenyData.ChangeObj_Condition != null)
         {
             if (ClickMoenyData.ChangeObj_Condition.IsComplete)
             {

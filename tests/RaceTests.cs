@@ -95,6 +95,9 @@ public class RaceTests
         var money = Assert.IsType<GetMoneyPage>(Top);
         Assert.Equal("安慰红包", money.textType.text);
         Assert.Equal(hb + GetMoneyPage.hbNum, D.HB, 3);
+        host.Click("Canvas/GetMoneyPage(Clone)/superBagBtn");   // four shares in all, as shown
+        Assert.Equal("+" + (GetMoneyPage.hbNum * 4).ToString("f2") + "<size=44>元</size>", money.textMoney.text);
+        Assert.Equal(hb + 4 * GetMoneyPage.hbNum, D.HB, 3);
         host.Click("Canvas/GetMoneyPage(Clone)/exitBtn");
         Assert.Same(Game.Lobby, Top);
         Assert.Equal(6, D.Level);
