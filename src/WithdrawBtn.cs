@@ -33,8 +33,9 @@ public class WithdrawBtn : MonoBehaviour
         UIExtension.GetButton(Withdraw_btn).onClick.AddListener(Withdraw);
         WeChatContral.Instance.mWexinIsLogin.Subscribe(value =>
         {
-            Login_Withdraw_btn.gameObject.SetActive(!value && mChangeMoney <= GameData.Dynamic.HB);
-            Withdraw_btn.gameObject.SetActive(value && mChangeMoney <= GameData.Dynamic.HB);
+            bool isCovered = mChangeMoney <= GameData.Dynamic.HB;
+            Login_Withdraw_btn.gameObject.SetActive(!value && isCovered);
+            Withdraw_btn.gameObject.SetActive(value && isCovered);
         }).AddTo(this);
     }
 
